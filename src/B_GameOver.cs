@@ -81,8 +81,8 @@ class B_GameOver: MonoBehaviour{
 
         B_Facebook b_facebook = GameObject.FindGameObjectWithTag("Facebook").GetComponent<B_Facebook>();
 
-        // A Facebook score above this round's score replaces the loaded record and is saved.
-        if(b_facebook.Score > score){
+        // A Facebook score above the loaded record replaces it and is saved.
+        if(b_facebook.Score > record){
             record = b_facebook.Score;
             SaveRecord();
 
