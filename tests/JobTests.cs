@@ -49,16 +49,12 @@ public class JobTests : Game {
         B_GameCore core = Find<B_GameCore>();
         var seen = new System.Collections.Generic.HashSet<B_Ball>();
         var spawns = new System.Collections.Generic.List<int>();
-        int colours = 2;
         for (int i = 0; i < 45 && Player.Level == 1; i++) {
             Play(true, () => UnityEngine.Object.FindObjectsOfType<B_Ball>().Any(b => !seen.Contains(b)));
-            B_Ball[] born = UnityEngine.Object.FindObjectsOfType<B_Ball>().Where(b => seen.Add(b)).ToArray();
-            spawns.Add(born.Length);
-            // The score rises after the balls of the frame before, so the colours follow it.
+            spawns.Add(UnityEngine.Object.FindObjectsOfType<B_Ball>().Count(b => seen.Add(b)));
             Assert.Equal(core.score > 25 ? 4 : core.score > 10 ? 3 : 2, core.activeColors);
-            colours = core.activeColors;
         }
-        Assert.Equal(4, colours);
+        Assert.Equal(4, core.activeColors);
         int[] expected = Enumerable.Repeat(1, 10).Concat(Enumerable.Repeat(7, 3)).Concat(Enumerable.Repeat(1, 12)).Concat(Enumerable.Repeat(7, 4)).ToArray();
         Assert.Equal(expected, spawns.Take(expected.Length).ToArray());
     }
@@ -106,14 +102,18 @@ public class JobTests : Game {
         Round(1);
         Assert.Equal(("1", "1"), (Text("Score"), Text("Record")));
         Assert.NotNull(GameObject.Find("NewRecord"));
-        Assert.EndsWith("Banner ad shown at Top", output.ToString().Trim().Split('\n').Last(l => l.StartsWith("Banner")).Trim());
+        Assert.Equal("Banner ad shown at Top", Banner());
         Round(0);
         Assert.Equal(("0", "1"), (Text("Score"), Text("Record")));
         Assert.Null(GameObject.Find("NewRecord"));
         Tap("btHome");
         Wait(1.1f);
         Assert.Equal(0, Player.Level);
-        Assert.Equal("Banner ad hidden", output.ToString().Trim().Split('\n').Last(l => l.StartsWith("Banner")).Trim());
+        Assert.Equal("Banner ad hidden", Banner());
+    }
+
+    string Banner() {
+        return output.ToString().Split('\n').Last(l => l.StartsWith("Banner")).Trim();
     }
 
     [Fact]
@@ -177,7 +177,7 @@ public class JobTests : Game {
         Tap("BtSyncFace");
         Wait(0.1f);
         Assert.Null(GameObject.Find("FBWarning"));
-        Assert.Contains("Result: {\r\n  \"success\": true\r\n}".Replace("\r\n", System.Environment.NewLine), output.ToString());
+        Assert.Contains("Result: {\"success\":true}", output.ToString());
         Player.Tap(new Vector3(0f, 3f));
         Wait(1.1f);
         Assert.Equal(0, Player.Level);
@@ -192,7 +192,7 @@ public class JobTests : Game {
         Tap("btShare");
         Wait(0.1f);
         Assert.Contains("Facebook feed to 1001: Otro juego terminado! |  | Acabo de hacer 0 puntos. Me puede vencer?", output.ToString());
-        Assert.Contains("\"success\": true", output.ToString());
+        Assert.Contains("Result: {\"success\":true}", output.ToString());
     }
 
     [Fact]

@@ -54,7 +54,7 @@ public static class FB {
         Later(() => {
             granted.UnionWith(scope.Split(','));
             IsLoggedIn = true;
-            callback(new FBResult { Text = new JObject { ["user_id"] = graph["me"], ["granted_scopes"] = scope }.ToString() });
+            callback(new FBResult { Text = new JObject { ["user_id"] = graph["me"], ["granted_scopes"] = scope }.ToString(Newtonsoft.Json.Formatting.None) });
         });
     }
 
@@ -103,7 +103,7 @@ public static class FB {
     }
 
     private static FBResult Ok(JObject answer) {
-        return new FBResult { Text = answer.ToString() };
+        return new FBResult { Text = answer.ToString(Newtonsoft.Json.Formatting.None) };
     }
 
     private static IEnumerable<JObject> Users() {
