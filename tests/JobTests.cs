@@ -183,15 +183,17 @@ public class JobTests : Game {
         Assert.Equal(0, Player.Level);
     }
 
-    [Fact]
-    public void ShareLoggedInPostsAfterAskingToPublish() {
+    [Theory]
+    [InlineData(0, "Otro juego terminado! |  | Acabo de hacer 0 puntos. Me puede vencer?")]
+    [InlineData(13, "Otro récord! |  | Acabo de hacer 13 puntos y pasé mi registro. Me puede vencer?")]
+    public void ShareLoggedInPostsAfterAskingToPublish(int points, string post) {
         CultureInfo.CurrentUICulture = new CultureInfo("es-ES");
         SkipTutorial();
         LogIn();
-        Round(0);
+        Round(points);
         Tap("btShare");
         Wait(0.1f);
-        Assert.Contains("Facebook feed to 1001: Otro juego terminado! |  | Acabo de hacer 0 puntos. Me puede vencer?", output.ToString());
+        Assert.Contains("Facebook feed to 1001: " + post, output.ToString());
         Assert.Contains("Result: {\"success\":true}", output.ToString());
     }
 
