@@ -14,15 +14,13 @@ static class Program {
         string line;
         while (!Player.Quit && (line = Console.ReadLine()) != null) {
             string[] words = line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
-            string rest = words.Length > 1 ? line.Trim().Substring(words[0].Length).Trim() : null;
+            GameObject target = words.Length > 1 ? GameObject.Find(line.Trim().Substring(words[0].Length).Trim()) : null;
             if (words.Length == 2 && words[0] == "wait" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds)) {
-                for (int i = 0; i < Math.Round(seconds * 60f) && !Player.Quit; i++) {
-                    Player.Frame();
-                }
+                Scenes.Wait(seconds);
             }else if (words.Length == 3 && words[0] == "tap" && float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float x) && float.TryParse(words[2], NumberStyles.Float, CultureInfo.InvariantCulture, out float y)) {
                 Player.Tap(new Vector3(x, y));
-            }else if (words.Length > 1 && words[0] == "tap" && GameObject.Find(rest)) {
-                Player.Tap(GameObject.Find(rest).transform.position);
+            }else if (target && words[0] == "tap") {
+                Player.Tap(target.transform.position);
             }else if (line.Trim() == "key escape") {
                 Player.Key(KeyCode.Escape);
             }else if (line.Trim() == "show") {

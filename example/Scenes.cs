@@ -40,6 +40,15 @@ public static class Scenes {
         Player.Frame();
     }
 
+    /// <summary>
+    /// Runs frames of 1/60 s for that long, or until the game quits.
+    /// </summary>
+    public static void Wait(float seconds) {
+        for (int i = 0; i < Math.Round(seconds * 60f) && !Player.Quit; i++) {
+            Player.Frame();
+        }
+    }
+
     static void Menu() {
         Camera();
         Make("Facebook", "Facebook").AddComponent<B_Facebook>();

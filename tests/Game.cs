@@ -29,12 +29,6 @@ public abstract class Game : IDisposable {
         Directory.Delete(data, true);
     }
 
-    protected static void Wait(float seconds) {
-        for (int i = 0; i < Math.Round(seconds * 60f); i++) {
-            Player.Frame();
-        }
-    }
-
     protected static void Tap(string name) {
         Player.Tap(GameObject.Find(name).transform.position);
     }
@@ -54,9 +48,9 @@ public abstract class Game : IDisposable {
     // The menu, logged in with the connect button.
     protected static void LogIn() {
         Scenes.Start(0);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Tap("btFacebook");
-        Wait(0.5f);
+        Scenes.Wait(0.5f);
     }
 
     /// <summary>
@@ -79,9 +73,9 @@ public abstract class Game : IDisposable {
     // From the menu or the game over: Play, a round of that many points, then the game over.
     protected static void Round(int points) {
         Tap("btPlay");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Play(true, () => Find<B_GameCore>().score >= points);
         Play(false, () => Player.Level == 2);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
     }
 }

@@ -14,10 +14,10 @@ public class JobTests : Game {
         Scenes.Start(0);
         Player.Frame();
         Assert.True(GameObject.Find("Menu").transform.position.y > 5f);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(3f, GameObject.Find("Menu").transform.position.y);
         Tap("btPlay");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(1, Player.Level);
     }
 
@@ -25,9 +25,9 @@ public class JobTests : Game {
     public void ARoundScoresTheBarsColourAndEndsOnAnother() {
         SkipTutorial();
         Scenes.Start(0);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Tap("btPlay");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         B_BtColor bar = Find<B_BtColor>();
         int first = bar.currentColor;
         Player.Tap(Vector3.zero);
@@ -43,9 +43,9 @@ public class JobTests : Game {
     public void ColoursAndRowsComeAtTheirScores() {
         SkipTutorial();
         Scenes.Start(0);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Tap("btPlay");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         B_GameCore core = Find<B_GameCore>();
         var seen = new System.Collections.Generic.HashSet<B_Ball>();
         var spawns = new System.Collections.Generic.List<int>();
@@ -62,16 +62,16 @@ public class JobTests : Game {
     [Fact]
     public void TutorialPausesOnAnotherColourUntilMatchedAndEndsAt20Points() {
         Scenes.Start(0);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Tap("btPlay");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         B_GameCore core = Find<B_GameCore>();
         for (int i = 0; i < 3600 && core.gameSpeed != 0; i++) {
             Player.Frame();
         }
         Assert.NotNull(GameObject.Find("Mahoe"));
         int score = core.score;
-        Wait(1f);
+        Scenes.Wait(1f);
         Assert.Equal(score, core.score);
         Player.Tap(Vector3.zero);
         Player.Frame();
@@ -83,9 +83,9 @@ public class JobTests : Game {
         Assert.True(File.Exists(Path.Combine(data, "tut.bin")));
 
         Play(false, () => Player.Level == 2);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Tap("btPlay");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         // With tut.bin, a ball of another colour ends the round instead of pausing it.
         for (int i = 0; i < 3600 && Player.Level == 1; i++) {
             Assert.Null(GameObject.Find("Mahoe"));
@@ -98,7 +98,7 @@ public class JobTests : Game {
     public void GameOverShowsAndKeepsTheRecord() {
         SkipTutorial();
         Scenes.Start(0);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Round(1);
         Assert.Equal(("1", "1"), (Text("Score"), Text("Record")));
         Assert.NotNull(GameObject.Find("NewRecord"));
@@ -107,7 +107,7 @@ public class JobTests : Game {
         Assert.Equal(("0", "1"), (Text("Score"), Text("Record")));
         Assert.Null(GameObject.Find("NewRecord"));
         Tap("btHome");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(0, Player.Level);
         Assert.Equal("Banner ad hidden", Banner());
     }
@@ -119,15 +119,15 @@ public class JobTests : Game {
     [Fact]
     public void LoggedOutButtonsPulseTheConnectButtonThenLogIn() {
         Scenes.Start(0);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         float scale = GameObject.Find("btFacebook").transform.localScale.x;
         Tap("btProfile");
-        Wait(0.05f);
+        Scenes.Wait(0.05f);
         Assert.True(GameObject.Find("btFacebook").transform.localScale.x > scale);
-        Wait(0.5f);
+        Scenes.Wait(0.5f);
         Assert.False(FB.IsLoggedIn);
         Tap("btProfile");
-        Wait(0.1f);
+        Scenes.Wait(0.1f);
         Assert.True(FB.IsLoggedIn);
         Assert.Equal(0, Player.Level);
     }
@@ -136,14 +136,14 @@ public class JobTests : Game {
     public void ConnectButtonLogsInShrinksAwayAndTheNextStartLogsIn() {
         LogIn();
         Assert.True(FB.IsLoggedIn);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Null(GameObject.Find("btFacebook"));
         Assert.True(File.Exists(Path.Combine(data, "fb.bin")));
 
         Player.Reset();
         Scenes.Register();
         Scenes.Start(0);
-        Wait(0.1f);
+        Scenes.Wait(0.1f);
         Assert.True(FB.IsLoggedIn);
     }
 
@@ -151,13 +151,13 @@ public class JobTests : Game {
     public void ProfileShowsThePlayer() {
         LogIn();
         Tap("btProfile");
-        Wait(2.2f);
+        Scenes.Wait(2.2f);
         Assert.Equal(3, Player.Level);
         Sprite picture = GameObject.Find("Picture").GetComponent<SpriteRenderer>().sprite;
         Assert.Equal((256, 256), (picture.texture.width, picture.texture.height));
         Assert.Equal(("Ana", "Souza"), (Text("FirstName"), Text("LastName")));
         Player.Tap(Vector3.zero);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(0, Player.Level);
     }
 
@@ -165,7 +165,7 @@ public class JobTests : Game {
     public void RankingSortsLoadsPicturesAndSyncsTheScore() {
         LogIn();
         Tap("btRank");
-        Wait(2.2f);
+        Scenes.Wait(2.2f);
         Assert.Equal(4, Player.Level);
         B_RankingEntry[] entries = UnityEngine.Object.FindObjectsOfType<B_RankingEntry>();
         Assert.Equal(new[] { "Bruno Lima 47", "Ana Souza 12", "Davi Rocha 5", "Carla Dias 0" }, entries.Select(e => e.txtName.text + " " + e.txtScore.text));
@@ -175,11 +175,11 @@ public class JobTests : Game {
         Assert.NotNull(GameObject.Find("FlagEn"));
 
         Tap("BtSyncFace");
-        Wait(0.1f);
+        Scenes.Wait(0.1f);
         Assert.Null(GameObject.Find("FBWarning"));
         Assert.Contains("Result: {\"success\":true}", output.ToString());
         Player.Tap(new Vector3(0f, 3f));
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(0, Player.Level);
     }
 
@@ -192,7 +192,7 @@ public class JobTests : Game {
         LogIn();
         Round(points);
         Tap("btShare");
-        Wait(0.1f);
+        Scenes.Wait(0.1f);
         Assert.Contains("Facebook feed to 1001: " + post, output.ToString());
         Assert.Contains("Result: {\"success\":true}", output.ToString());
     }
@@ -200,10 +200,10 @@ public class JobTests : Game {
     [Fact]
     public void ShareLoggedOutDims() {
         Scenes.Start(2);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(0.29f, GameObject.Find("btShare").GetComponent<SpriteRenderer>().color.a);
         Tap("btShare");
-        Wait(0.1f);
+        Scenes.Wait(0.1f);
         Assert.DoesNotContain("Facebook feed", output.ToString());
     }
 
@@ -218,12 +218,12 @@ public class JobTests : Game {
     [Fact]
     public void SoundButtonMutesAcrossLevels() {
         Scenes.Start(0);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Tap("btSound");
         Assert.Contains("Sound: Music stops music", output.ToString());
         Assert.Equal("soundOff", GameObject.Find("btSound").GetComponent<SpriteRenderer>().sprite.name);
         Tap("btPlay");
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(1, Player.Level);
         Assert.False(Camera.main.GetComponent<AudioListener>().enabled);
         Assert.DoesNotContain("plays click", output.ToString());
@@ -241,10 +241,10 @@ public class JobTests : Game {
         Scenes.Start(5);
         Player.Frame();
         Assert.True(GameObject.Find("FacebookLogin").transform.position.y < -5f);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(0f, GameObject.Find("FacebookLogin").transform.position.y);
         Player.Tap(Vector3.zero);
-        Wait(1.1f);
+        Scenes.Wait(1.1f);
         Assert.Equal(0, Player.Level);
     }
 }

@@ -11,14 +11,14 @@ public class RuleTests : Game {
     [Fact]
     public void SmoothEffectRoundTripsUntilItsMaxCount() {
         E_SmoothEffect counted = Slide(2), endless = Slide(0);
-        Wait(0.5f);
+        Scenes.Wait(0.5f);
         Assert.InRange(counted.transform.localPosition.x, 0.4f, 0.6f);
-        Wait(3.4f);
+        Scenes.Wait(3.4f);
         Assert.False(counted.IsFinished());
-        Wait(0.2f);
+        Scenes.Wait(0.2f);
         Assert.True(counted.IsFinished());
         Assert.Equal((Vector3.zero, new Vector3(1f, 0f)), (counted.transform.localPosition, counted.endPos));
-        Wait(6f);
+        Scenes.Wait(6f);
         Assert.False(endless.IsFinished());
     }
 
