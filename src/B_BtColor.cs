@@ -61,8 +61,9 @@ public class B_BtColor : MonoBehaviour {
 	}
 
 	void OnTriggerEnter2D(Collider2D other){
-		// A mismatched ball ends the game. A matching ball scores only when countMe is set.
-		if(!gameCore.dead && other.gameObject.tag == "ball"){
+		// A mismatched ball ends the game. A matching ball scores only when countMe is set. Once the
+		// game is dying, balls change nothing.
+		if(!gameCore.dying && other.gameObject.tag == "ball"){
 			B_Ball ball = other.gameObject.GetComponent<B_Ball>();
 			if(currentColor != ball.colorIndex){
 				Destroy(other.gameObject);

@@ -29,6 +29,9 @@ internal class B_Facebook : MonoBehaviour {
         pRecord;
     private int
         pScore;
+    private int
+        apiRetries,
+        pictureRetries;
 
     void Awake() {
         //Unity problem
@@ -108,13 +111,15 @@ internal class B_Facebook : MonoBehaviour {
     }
 
     void APICallback(FBResult result) {
-        // On each error the same profile query is sent again right away.
+        // On an error the same profile query is sent again right away, three times at most in a row.
         if(result.Error != null) {
             Debug.LogError(result.Error);
             //Recomeçar query
-            FB.API("/me?fields=id,first_name,last_name,scores,friends.fields(id,first_name,last_name,scores)", HttpMethod.GET, APICallback);
+            if(apiRetries++ < 3)
+                FB.API("/me?fields=id,first_name,last_name,scores,friends.fields(id,first_name,last_name,scores)", HttpMethod.GET, APICallback);
             return;
         }
+        apiRetries = 0;
         var dict = Util.DeserializeJSONProfile(result.Text);
 
         id = (string)dict["id"];
@@ -152,7 +157,7 @@ internal class B_Facebook : MonoBehaviour {
         string FilePath = Application.persistentDataPath + "/score.bin";
         if(File.Exists(FilePath)) {
             try {
-                FileStream file = File.Open(FilePath, FileMode.Open);
+                using FileStream file = File.Open(FilePath, FileMode.Open);
                 BinaryReader stream = new BinaryReader(file);
 
                 // The locally stored record is read back through a fixed XOR and offset. A missing
@@ -181,9 +186,11 @@ internal class B_Facebook : MonoBehaviour {
     void PermissionsCallback(FBResult result) {
         if(result.Error != null) {
             Debug.LogError(result.Error);
-            FB.API("/me/permissions", HttpMethod.GET, PermissionsCallback);
+            if(apiRetries++ < 3)
+                FB.API("/me/permissions", HttpMethod.GET, PermissionsCallback);
             return;
         }
+        apiRetries = 0;
         HasPublishActions = Util.HasPublishPermission(result.Text);
     }
 
@@ -238,11 +245,13 @@ internal class B_Facebook : MonoBehaviour {
     }
 
     void MyPictureCallback(Texture2D texture) {
-        // A failed download leads to another request, and this repeats until a texture arrives.
+        // A failed download leads to another request, three times at most in a row.
         if(texture == null) {
-            LoadPictureAPI(Util.GetPictureURL("me", 256, 256), MyPictureCallback);
+            if(pictureRetries++ < 3)
+                LoadPictureAPI(Util.GetPictureURL("me", 256, 256), MyPictureCallback);
             return;
         }
+        pictureRetries = 0;
         myPicture = texture;
     }
 

@@ -59,7 +59,7 @@ class B_GameOver: MonoBehaviour{
         if(System.IO.File.Exists(path)){
             try {
 
-                var file = System.IO.File.Open(path, System.IO.FileMode.Open);
+                using var file = System.IO.File.Open(path, System.IO.FileMode.Open);
                 var reader = new System.IO.BinaryReader(file);
                 // SaveRecord applies the exact inverse; change both together. Values outside 0 to
                 // 9999 are treated as unreadable.

@@ -96,7 +96,7 @@ class B_Ranking : MonoBehaviour {
 				GameObject.FindGameObjectWithTag("FBWarning").SetActive(false);
 			}
 			
-			if(!collider)
+			if(!collider && !pressed)
 			{
 	            pressed = true;
 	            effect.Inverse(false);

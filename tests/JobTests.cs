@@ -1,6 +1,7 @@
 using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -34,7 +35,16 @@ public class JobTests : Game {
         Assert.NotEqual(first, bar.currentColor);
         Play(true, () => bar.gameCore.score == 1);
         Assert.Equal(1, bar.gameCore.score);
-        Play(false, () => Player.Level == 2);
+        Play(false, () => bar.gameCore.dying);
+        // Balls that reach the sliding-out bar neither score nor turn it back.
+        Scenes.Wait(0.5f);
+        foreach (int colour in new[] { bar.currentColor, 1 - bar.currentColor }) {
+            B_Ball ball = UnityEngine.Object.Instantiate(bar.gameCore.ball).GetComponent<B_Ball>();
+            (ball.gameCore, ball.colorIndex, ball.countMe) = (bar.gameCore, colour, true);
+            ball.transform.position = bar.transform.position;
+        }
+        Scenes.Wait(0.6f);
+        Assert.Equal(2, Player.Level);
         Player.Frame();
         Assert.Equal("1", Text("Score"));
     }
@@ -145,6 +155,15 @@ public class JobTests : Game {
         Scenes.Start(0);
         Scenes.Wait(0.1f);
         Assert.True(FB.IsLoggedIn);
+    }
+
+    [Fact]
+    public void AFailedProfileQueryIsSentAgainThreeTimesAtMost() {
+        Scenes.Start(0);
+        // Logged out, the Graph refuses each query as it would refuse one while offline.
+        typeof(B_Facebook).GetMethod("APICallback", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Find<B_Facebook>(), new object[] { new FBResult { Error = "offline" } });
+        Scenes.Wait(1f);
+        Assert.Equal(3, output.ToString().Split('\n').Count(l => l.Contains("active access token")));
     }
 
     [Fact]
