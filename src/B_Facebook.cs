@@ -130,7 +130,6 @@ internal class B_Facebook : MonoBehaviour {
         }
 
         List<object> friends = Util.DeserializeJSONFriends(result.Text);
-        rankingEntry = null;
         // One slot per friend, plus the last slot for the player.
         rankingEntry = new C_RankingEntry[friends.Count + 1];
 
@@ -203,7 +202,7 @@ internal class B_Facebook : MonoBehaviour {
                     FileStream file = File.Open(Application.persistentDataPath + "/fb.bin", FileMode.Create);
                     BinaryWriter stream = new BinaryWriter(file);
 
-                    stream.Write((int)1);
+                    stream.Write(1);
                     stream.Close();
                     file.Close();
                     file.Dispose();

@@ -88,7 +88,7 @@ public class B_GameCore : MonoBehaviour {
 	    if(dead){
 	        // Carries the score into level 2, where B_GameOver finds it by the "ScoreObject" tag
 	        // and destroys it.
-	        var scoreGo = (GameObject) Instantiate(scoreObject);
+	        var scoreGo = Instantiate(scoreObject);
             scoreGo.GetComponent<B_ScoreObject>().score = score;
 	        Application.LoadLevel(2);
 	        return;
@@ -191,7 +191,7 @@ public class B_GameCore : MonoBehaviour {
 	                    // The gameSpeed check keeps a second hint object from being created while
 	                    // already paused.
 	                    if(gameSpeed == 1){
-	                        mahoeObj = (GameObject) Instantiate(mahoe);
+	                        mahoeObj = Instantiate(mahoe);
 	                        gameSpeed = 0;
                             ballObjects[index].countMe = false;
 	                        // Undoes this ball's spawn count so the paused ball does not advance
@@ -226,7 +226,7 @@ public class B_GameCore : MonoBehaviour {
             colorIndex = color;
         }
 
-        var ballGo = (GameObject)Instantiate(ball);
+        var ballGo = Instantiate(ball);
         ballGo.GetComponent<B_Ball>().colorIndex = colorIndex;
         ballGo.GetComponent<B_Ball>().countMe = count;
         ballGo.GetComponent<SpriteRenderer>().color = colors[colorIndex];

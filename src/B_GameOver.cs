@@ -117,7 +117,7 @@ class B_GameOver: MonoBehaviour{
             var writer = new System.IO.BinaryWriter(file);
             // + binds tighter than ^, so this is (record + 3642854) ^ 2425481, the inverse of the
             // read in Start.
-            writer.Write((int)record + 3642854 ^ 2425481);
+            writer.Write(record + 3642854 ^ 2425481);
             writer.Close();
             file.Close();
             file.Dispose();
