@@ -157,12 +157,12 @@ internal class B_Facebook : MonoBehaviour {
         if(File.Exists(FilePath)) {
             try {
                 using FileStream file = File.Open(FilePath, FileMode.Open);
-                BinaryReader stream = new BinaryReader(file);
+                BinaryReader reader = new BinaryReader(file);
 
                 // The locally stored record is read back through a fixed XOR and offset. A missing
                 // file or a failed read leaves FBRecord at 0.
-                FBRecord = (stream.ReadInt32() ^ 2425481) - 3642854;
-                stream.Close();
+                FBRecord = (reader.ReadInt32() ^ 2425481) - 3642854;
+                reader.Close();
                 file.Close();
                 file.Dispose();
             }catch(Exception) {
@@ -200,10 +200,10 @@ internal class B_Facebook : MonoBehaviour {
             if(File.Exists(Application.persistentDataPath + "/fb.bin") == false) {
                 try {
                     FileStream file = File.Open(Application.persistentDataPath + "/fb.bin", FileMode.Create);
-                    BinaryWriter stream = new BinaryWriter(file);
+                    BinaryWriter writer = new BinaryWriter(file);
 
-                    stream.Write(1);
-                    stream.Close();
+                    writer.Write(1);
+                    writer.Close();
                     file.Close();
                     file.Dispose();
                 }catch(Exception) {

@@ -55,14 +55,14 @@ public class B_GameCore : MonoBehaviour {
 	    // Picks four distinct random palette entries; only colors[0..3] are filled, matching the
 	    // four-colour maximum of activeColors.
 	    for(int i = 0; i < 4; i++){
-	        bool exist = false;
+	        bool unused = false;
 	        int index = 0;
-	        while(!exist){
-	            exist = true;
+	        while(!unused){
+	            unused = true;
 	            index = Random.Range(0, colors.Length);
 	            for(int j = 0; j < i; j ++){
 	                if(colorIndex[j] == index){
-	                    exist = false;
+	                    unused = false;
 	                }
 	            }
 	        }
