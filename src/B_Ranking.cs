@@ -21,8 +21,8 @@ class B_Ranking : MonoBehaviour {
 	private int currentPictureLoading = 0;
 
 	// picture have to be load in query way
-	// 1: opened. fill entries with score, id, name (texture will be null) (done)
-	// 2: request a picture. fill with texture when finish (not sure)
+	// 1: opened. fill entries with score, id, name (texture will be null)
+	// 2: request a picture. fill with texture when finish
 	// 3: repeat two steps until load et the pictures
 
 	void Start () {
